@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 
-namespace BinBot
+namespace FENLEVIA.Common
 {
     /// <summary>
     /// Interaction logic for PreviousButton.xaml
