@@ -93,7 +93,7 @@ namespace FENLEVIA.BusinessObjects
 
             try
             {
-                DataTable cache = BotSessionLoader.TableDefinition;
+                DataTable cache = BotSessionLoader.TableDefinition.Clone();
 
                 this._factory.Retrieve(ref cache, "SELECT TOP 1 * FROM BotSession WHERE SessionCompleted = 0 ORDER BY SessionId DESC");
 

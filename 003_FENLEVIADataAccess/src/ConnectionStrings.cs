@@ -19,7 +19,7 @@ namespace FENLEVIA.Data.Access {
 		/// sit in the MPData folder under the user's Personal folder.
 		/// </summary>
 		static ConnectionStrings () {
-			_path = Environment.GetFolderPath ( Environment.SpecialFolder.Personal ) + "\\MPData\\BinBot.mdb" ;
+			_path = System.IO.Path.Combine ( Environment.GetFolderPath ( Environment.SpecialFolder.Personal ) , "MPData" , "BinBot.mdb" ) ;
 			ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + _path + ";Jet OLEDB:Database Password=DATABASE_PASSWORD_PLACEHOLDER" ;
 			// Nothing shown here ever sets this flag to true.
 			IsConnected = false ;

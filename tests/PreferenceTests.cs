@@ -1,0 +1,67 @@
+using FENLEVIA.BusinessObjects;
+using FENLEVIA.Data.Access;
+using Xunit;
+
+namespace PhotoDeduplicator.Tests
+{
+    [Collection("Database")]
+    public class PreferenceTests
+    {
+        public PreferenceTests() { TestDatabase.Create(); }
+
+        static UserPreferenceCollection ByKey(string key)
+        {
+            UserPreferenceCollection upc = new UserPreferenceCollection();
+            upc.GetUserPreferenceByKey(key);
+            return upc;
+        }
+
+        static void Add(string key, string value)
+        {
+            UserPreference up = new UserPreference();
+            up.UserPreferenceKey = key;
+            up.UserPreferenceValue = value;
+            up.AddUserPreference();
+        }
+
+        [Fact]
+        public void PreferencesAreAddedUpdatedAndRemoved()
+        {
+            Add("SearchPath", "/photos");
+            UserPreferenceCollection upc = ByKey("SearchPath");
+            Assert.Equal(1, upc.Count);
+            Assert.Equal("/photos", upc[0].UserPreferenceValue);
+
+            upc[0].UserPreferenceValue = "/pictures";
+            upc[0].UpdateUserPreference();
+            upc = ByKey("SearchPath");
+            Assert.Equal("/pictures", upc[0].UserPreferenceValue);
+
+            upc[0].RemoveUserPreference();
+            Assert.Equal(0, ByKey("SearchPath").Count);
+        }
+
+        [Fact]
+        public void ExcludedFoldersAreOnlyThatKey()
+        {
+            Add("ExcludedFolder", "/tmp");
+            Add("SearchPath", "/photos");
+            UserPreferenceCollection upc = new UserPreferenceCollection();
+            upc.GetExcludedFolders();
+            Assert.Equal(1, upc.Count);
+            Assert.Equal("/tmp", upc[0].UserPreferenceValue);
+        }
+
+        [Fact]
+        public void CheckForPreferenceMatchesTheValueAsAPrefixSoAnExtensionIsNotAdded()
+        {
+            Add("FileType", "*.bmp;*.jpg");
+            UserPreferenceFactory factory = new UserPreferenceFactory();
+            Assert.True(factory.CheckForPreference("FileType", "*.bmp"));
+            Assert.False(factory.CheckForPreference("FileType", "*.jpg"));
+
+            Add("FileType", "*.bmp");
+            Assert.Equal(1, ByKey("FileType").Count);
+        }
+    }
+}
