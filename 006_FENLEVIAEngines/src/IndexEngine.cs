@@ -100,7 +100,7 @@ namespace FENLEVIA.Engines
             
             // set the thumbnail folder if not set
 
-            String _thumbnailPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\MPData\\Thumbnails";
+            String _thumbnailPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "MPData", "Thumbnails");
             if (!Directory.Exists(_thumbnailPath))
             {  
                 try
@@ -287,7 +287,7 @@ namespace FENLEVIA.Engines
                                                                 // The exists check below skips the save if two names
                                                                 // collide, and the row then points to the earlier
                                                                 // thumbnail.
-                                                                string _thumbNailFileName = Global.Global.ThumbNailPath + "\\" + ticks.ToString() + ".jpg";
+                                                                string _thumbNailFileName = Path.Combine(Global.Global.ThumbNailPath, ticks.ToString() + ".jpg");
 
                                                                 oBinFile.FriendlyName = _thumbNailFileName;
 
@@ -472,7 +472,7 @@ namespace FENLEVIA.Engines
                                                                         //generate its path
 
                                                                         Int64 ticks = System.DateTime.Now.Ticks;
-                                                                        string _thumbNailFileName = Global.Global.ThumbNailPath + "\\" + ticks.ToString() + ".jpg";
+                                                                        string _thumbNailFileName = Path.Combine(Global.Global.ThumbNailPath, ticks.ToString() + ".jpg");
 
                                                                         oBinFile.FriendlyName = _thumbNailFileName;
 
@@ -644,7 +644,7 @@ namespace FENLEVIA.Engines
                                                         //generate its path
 
                                                         Int64 ticks = System.DateTime.Now.Ticks;
-                                                        string _thumbNailFileName = Global.Global.ThumbNailPath + "\\" + ticks.ToString() + ".jpg";
+                                                        string _thumbNailFileName = Path.Combine(Global.Global.ThumbNailPath, ticks.ToString() + ".jpg");
 
                                                         oBinFile.FriendlyName = _thumbNailFileName;
 
@@ -819,7 +819,7 @@ namespace FENLEVIA.Engines
                                                             //generate its path
 
                                                             Int64 ticks = System.DateTime.Now.Ticks;
-                                                            string _thumbNailFileName = Global.Global.ThumbNailPath + "\\" + ticks.ToString() + ".jpg";
+                                                            string _thumbNailFileName = Path.Combine(Global.Global.ThumbNailPath, ticks.ToString() + ".jpg");
 
                                                             oBinFile.FriendlyName = _thumbNailFileName;
 
@@ -1057,16 +1057,16 @@ namespace FENLEVIA.Engines
             _preference.GetUserPreferenceByKey("MinimumWidth");
             if (_preference.Count > 0)
             {
-                // The MinimumWidth preference sets _minimumHeight. int.Parse throws on a
-                // non-numeric value, and CrawlStart then fails after files are already blanked.
-                _minimumHeight = int.Parse(_preference[0].UserPreferenceValue);
+                // int.Parse throws on a non-numeric value, and CrawlStart then fails after files are
+                // already blanked.
+                _minimumWidth = int.Parse(_preference[0].UserPreferenceValue);
             }
 
             _preference.GetUserPreferenceByKey("HeightWidth");
             if (_preference.Count > 0)
             {
-                // The HeightWidth preference sets _minimumWidth.
-                _minimumWidth = int.Parse(_preference[0].UserPreferenceValue);
+                // The HeightWidth preference sets the minimum height.
+                _minimumHeight = int.Parse(_preference[0].UserPreferenceValue);
             }
 #endregion 
             // dispatch this into a separate thread
