@@ -78,7 +78,7 @@ namespace PhotoDeduplicator.Tests
             AddDuplicate(1, 3, 2);
             BinFileDuplicateCollection coll = new BinFileDuplicateCollection();
             coll.GetAllBinFileDuplicates();
-            Assert.Equal(1, coll.Count);
+            Assert.Single(coll);
             Assert.Equal(2, coll[0].DuplicateId);
             Assert.Equal(0, coll.GetDuplicateDeleteCount());
 
@@ -89,7 +89,7 @@ namespace PhotoDeduplicator.Tests
             Assert.Equal(1, coll.GetDuplicateDeleteCount());
 
             coll.DeleteBinFileDuplicate(dup.MapId);
-            Assert.Equal(0, coll.Count);
+            Assert.Empty(coll);
             Assert.Equal(0, coll.GetDuplicateDeleteCount());
         }
 
@@ -107,7 +107,7 @@ namespace PhotoDeduplicator.Tests
             Assert.Equal(new[] { 1, 4 }, new[] { primary[0].BinFileId, primary[1].BinFileId });
             Assert.Equal(2, primary.Count);
             primary.GetPrimaryBinFilesForComparison(1);
-            Assert.Equal(1, primary.Count);
+            Assert.Single(primary);
         }
     }
 }

@@ -145,7 +145,7 @@ namespace PhotoDeduplicator.Tests
             int second = Math.Max(files["a.bmp"].BinFileId, files["a2.bmp"].BinFileId);
             BinFileDuplicateCollection duplicates = new BinFileDuplicateCollection();
             duplicates.GetAllBinFileDuplicates();
-            Assert.Equal(1, duplicates.Count);
+            Assert.Single(duplicates);
             Assert.Equal(new[] { first, second, 4 }, new[] { duplicates[0].BinFileId, duplicates[0].DuplicateId, duplicates[0].BinActionId });
             Assert.Equal(new[] { "engine " + first + ";" + second, "global " + first + ";" + second }, found);
 

@@ -29,7 +29,7 @@ namespace PhotoDeduplicator.Tests
         {
             Add("SearchPath", "/photos");
             UserPreferenceCollection upc = ByKey("SearchPath");
-            Assert.Equal(1, upc.Count);
+            Assert.Single(upc);
             Assert.Equal("/photos", upc[0].UserPreferenceValue);
 
             upc[0].UserPreferenceValue = "/pictures";
@@ -38,7 +38,7 @@ namespace PhotoDeduplicator.Tests
             Assert.Equal("/pictures", upc[0].UserPreferenceValue);
 
             upc[0].RemoveUserPreference();
-            Assert.Equal(0, ByKey("SearchPath").Count);
+            Assert.Empty(ByKey("SearchPath"));
         }
 
         [Fact]
@@ -48,7 +48,7 @@ namespace PhotoDeduplicator.Tests
             Add("SearchPath", "/photos");
             UserPreferenceCollection upc = new UserPreferenceCollection();
             upc.GetExcludedFolders();
-            Assert.Equal(1, upc.Count);
+            Assert.Single(upc);
             Assert.Equal("/tmp", upc[0].UserPreferenceValue);
         }
 
@@ -61,7 +61,7 @@ namespace PhotoDeduplicator.Tests
             Assert.False(factory.CheckForPreference("FileType", "*.jpg"));
 
             Add("FileType", "*.bmp");
-            Assert.Equal(1, ByKey("FileType").Count);
+            Assert.Single(ByKey("FileType"));
         }
     }
 }
