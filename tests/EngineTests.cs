@@ -19,19 +19,11 @@ namespace PhotoDeduplicator.Tests
         {
             TestDatabase.Create();
             Directory.CreateDirectory(Path.Combine(_folder, "sub"));
-            Preference("SearchPath", _folder);
-            Preference("FileType", "*.bmp;*.jpg");
+            TestDatabase.AddPreference("SearchPath", _folder);
+            TestDatabase.AddPreference("FileType", "*.bmp;*.jpg");
         }
 
         public void Dispose() { Directory.Delete(_folder, true); }
-
-        static void Preference(string key, string value)
-        {
-            UserPreference up = new UserPreference();
-            up.UserPreferenceKey = key;
-            up.UserPreferenceValue = value;
-            up.AddUserPreference();
-        }
 
         string Picture(string name, int width, int height, Color fill, int offDiagonalX = -1)
         {
@@ -103,8 +95,8 @@ namespace PhotoDeduplicator.Tests
         [Fact]
         public void MinimumWidthBoundsTheWidthAndHeightWidthTheHeight()
         {
-            Preference("MinimumWidth", "100");
-            Preference("HeightWidth", "70");
+            TestDatabase.AddPreference("MinimumWidth", "100");
+            TestDatabase.AddPreference("HeightWidth", "70");
             Picture("narrow.bmp", 90, 120, Color.Red);
             Picture("short.bmp", 120, 80, Color.Red);
             Picture("shorter.bmp", 120, 60, Color.Red);

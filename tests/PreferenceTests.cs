@@ -16,18 +16,10 @@ namespace PhotoDeduplicator.Tests
             return upc;
         }
 
-        static void Add(string key, string value)
-        {
-            UserPreference up = new UserPreference();
-            up.UserPreferenceKey = key;
-            up.UserPreferenceValue = value;
-            up.AddUserPreference();
-        }
-
         [Fact]
         public void PreferencesAreAddedUpdatedAndRemoved()
         {
-            Add("SearchPath", "/photos");
+            TestDatabase.AddPreference("SearchPath", "/photos");
             UserPreferenceCollection upc = ByKey("SearchPath");
             Assert.Single(upc);
             Assert.Equal("/photos", upc[0].UserPreferenceValue);
@@ -44,8 +36,8 @@ namespace PhotoDeduplicator.Tests
         [Fact]
         public void ExcludedFoldersAreOnlyThatKey()
         {
-            Add("ExcludedFolder", "/tmp");
-            Add("SearchPath", "/photos");
+            TestDatabase.AddPreference("ExcludedFolder", "/tmp");
+            TestDatabase.AddPreference("SearchPath", "/photos");
             UserPreferenceCollection upc = new UserPreferenceCollection();
             upc.GetExcludedFolders();
             Assert.Single(upc);
@@ -55,12 +47,12 @@ namespace PhotoDeduplicator.Tests
         [Fact]
         public void CheckForPreferenceMatchesTheValueAsAPrefixSoAnExtensionIsNotAdded()
         {
-            Add("FileType", "*.bmp;*.jpg");
+            TestDatabase.AddPreference("FileType", "*.bmp;*.jpg");
             UserPreferenceFactory factory = new UserPreferenceFactory();
             Assert.True(factory.CheckForPreference("FileType", "*.bmp"));
             Assert.False(factory.CheckForPreference("FileType", "*.jpg"));
 
-            Add("FileType", "*.bmp");
+            TestDatabase.AddPreference("FileType", "*.bmp");
             Assert.Single(ByKey("FileType"));
         }
     }
