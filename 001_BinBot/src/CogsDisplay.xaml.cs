@@ -46,6 +46,9 @@ namespace BinBot
             _index = 0;
             _runthread = true;
             _thread = new Thread(ChangeIndex);
+            // A background thread, so the animation does not keep the process alive when the
+            // hosting window closes without calling Stop.
+            _thread.IsBackground = true;
             _thread.Start();
         }
 

@@ -227,19 +227,23 @@ namespace BinBot
         }
 
         /// <summary>
-        /// Clicking the title toggles the panel open or shut and then brings it to the front.
+        /// Clicking the title toggles the panel open or shut; only an opened panel is brought to
+        /// the front, a shut one stays at its resting level.
         /// </summary>
         private void textBlock1_MouseDown(object sender, MouseButtonEventArgs e)
         {
             if (_isExpanded)
             {
-                _previousButton_MouseDown(null,null);
+                _previousButton_MouseDown(null, e);
             }
             else
             {
                 _nextButton_MouseDown(null, null);
             }
-            CompareEngine_MouseDown(null, null);
+            if (_isExpanded)
+            {
+                CompareEngine_MouseDown(null, null);
+            }
         }
 
         private void CompareEngine_Loaded(object sender, RoutedEventArgs e)
@@ -263,6 +267,11 @@ namespace BinBot
             // cog animation is stopped while hidden.
             Canvas.SetLeft(this, -580);
             Panel.SetZIndex(this, _zLevel);
+            // The click stops here, so the panel's own MouseDown does not raise it again.
+            if (e != null)
+            {
+                e.Handled = true;
+            }
             _cogs.Stop();
         }
 
@@ -280,6 +289,9 @@ namespace BinBot
         public void Start()
         {
             _worker = new Thread(FormatLapsedString);
+            // A background thread, so the loop does not keep the process alive when Stop is never
+            // called.
+            _worker.IsBackground = true;
             _worker.Start();
         }
 
@@ -441,8 +453,8 @@ namespace BinBot
                         image.EndInit();
                         var maxSide = image.Width > image.Height ? image.Width : image.Height;
                         // Images whose longer side fits in 150 keep their own size. Larger ones
-                        // are scaled into a 200x150 box, e.g. 400x300 becomes 200x112.5 and
-                        // 300x400 becomes 150x112.5.
+                        // keep their shape, the wider side 200 or the taller side 150, e.g.
+                        // 400x300 becomes 200x150 and 300x400 becomes 112.5x150.
                         if (maxSide <= _imageHeight)
                         {
                             _primaryImage.Width = image.Width;
@@ -453,12 +465,12 @@ namespace BinBot
                             if (image.Width >= image.Height)
                             {
                                 _primaryImage.Width = _imageWidth;
-                                _primaryImage.Height = _imageHeight * (image.Height / image.Width);
+                                _primaryImage.Height = _imageWidth * (image.Height / image.Width);
                             }
                             else
                             {
                                 _primaryImage.Height = _imageHeight;
-                                _primaryImage.Width = _imageWidth * (image.Width / image.Height);
+                                _primaryImage.Width = _imageHeight * (image.Width / image.Height);
                             }
                         }
                         _primaryImage.Source = image;
@@ -467,7 +479,8 @@ namespace BinBot
             }
             catch
             {
-
+                // The name already shows the new file, so the old picture is not left beside it.
+                _primaryImage.Source = null;
             }
             finally
             {
@@ -513,12 +526,12 @@ namespace BinBot
                             if (image.Width >= image.Height)
                             {
                                 _compareImage.Width = _imageWidth;
-                                _compareImage.Height = _imageHeight * (image.Height / image.Width);
+                                _compareImage.Height = _imageWidth * (image.Height / image.Width);
                             }
                             else
                             {
                                 _compareImage.Height = _imageHeight;
-                                _compareImage.Width = _imageWidth * (image.Width / image.Height);
+                                _compareImage.Width = _imageHeight * (image.Width / image.Height);
                             }
                         }
                         _compareImage.Source = image;
@@ -527,7 +540,7 @@ namespace BinBot
             }
             catch
             {
-
+                _compareImage.Source = null;
             }
             finally
             {

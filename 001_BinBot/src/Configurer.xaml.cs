@@ -118,6 +118,11 @@ namespace BinBot
             _previousButton.Visibility = Visibility.Hidden;
             Canvas.SetLeft(this, -580); 
             Canvas.SetZIndex(this, _zLevel); 
+            // The click stops here, so Configurer_MouseDown does not raise the panel again.
+            if (e != null)
+            {
+                e.Handled = true;
+            }
         }
 
         /// <summary>
@@ -150,19 +155,23 @@ namespace BinBot
         }
 
         /// <summary>
-        /// Clicking the title toggles the panel, then raises it again.
+        /// Clicking the title toggles the panel, then raises it again when it opened; a shut panel
+        /// stays at its resting level.
         /// </summary>
         private void textBlock1_MouseDown(object sender, MouseButtonEventArgs e)
         {
             if (_isExpanded)
             {
-                _previousButton_MouseDown(null, null);
+                _previousButton_MouseDown(null, e);
             }
             else
             {
                 _nextButton_MouseDown(null, null);
             }
-            Configurer_MouseDown(null, null); 
+            if (_isExpanded)
+            {
+                Configurer_MouseDown(null, null); 
+            }
         }
 
         /// <summary>

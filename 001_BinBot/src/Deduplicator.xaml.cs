@@ -139,20 +139,16 @@ namespace BinBot
                         }
 
 
-                        int currentCount = _collection.Count;
-
-                        // Add runs later on the UI thread, so the count checked next only catches
-                        // removals made meanwhile by other threads, not anything Add itself does.
-                        Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action<BinFileDuplicate>(Add), _collection[i]);
-
-                        // If the collection shrank during this step, the same slot now holds the
-                        // next item, so i is stepped back to revisit it instead of skipping it.
-                        if (_collection.Count < currentCount)
+                        // Rows are added and removed on other threads under the same lock, and
+                        // every removal of a shown row steps _currentIndex back, so the next row
+                        // to show is always the one at _currentIndex.
+                        lock (_collection)
                         {
-                            i--;
-                        }
-                        else
-                        {
+                            if (_currentIndex >= _collection.Count)
+                            {
+                                break;
+                            }
+                            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action<BinFileDuplicate>(Add), _collection[_currentIndex]);
                             _currentIndex++;
                         }
                         
@@ -212,7 +208,16 @@ namespace BinBot
                     // collection item faulty, delete
                     try
                     {
-                        _collection.DeleteBinFileDuplicate(duplicate.MapId);
+                        lock (_collection)
+                        {
+                            int count = _collection.Count;
+                            _collection.DeleteBinFileDuplicate(duplicate.MapId);
+                            // The row was shown already, so the rows after it move down one.
+                            if (_collection.Count < count)
+                            {
+                                _currentIndex--;
+                            }
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -272,7 +277,10 @@ namespace BinBot
 
             // Called from the finder's thread; the worker loop notices the larger Count and shows
             // the new item.
-            _collection.Add(bfd);
+            lock (_collection)
+            {
+                _collection.Add(bfd);
+            }
         }
 
         /// <summary>
@@ -331,6 +339,11 @@ namespace BinBot
                {
                    // Abort raises ThreadAbortException inside AddElement; clearing _worker means
                    // Pause, Resume and Start afterwards throw and fall into their empty catches.
+                   // Abort throws for a suspended thread, so a paused worker is resumed first.
+                   if ((_worker.ThreadState & System.Threading.ThreadState.Suspended) != 0)
+                   {
+                       _worker.Resume();
+                   }
                    _worker.Abort();
                    _worker = null;
                }
@@ -381,25 +394,41 @@ namespace BinBot
        public void DeleteImages(BackgroundWorker worker, DoWorkEventArgs e)
        {
            _isDeleting = true;
-           // Count is read every pass because ActionDeleteList removes unchecked entries; i is not
-           // stepped back, so the entry sliding into slot i is skipped.
+           Exception error = null;
+           // Count is read every pass because ActionDeleteList removes unchecked entries; i is
+           // then stepped back, so the entry sliding into slot i is not skipped, and no progress
+           // is reported for the entry that went back to the shown list.
            for (int i = 0; i < _deleteList.Count; i++)
            {
                try
                {
+                   int count = _deleteList.Count;
                    // Invoke blocks this background thread until the UI thread finishes the delete,
                    // so progress is reported only after each item is done.
                    this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action<int>(ActionDeleteList), i);
+                   if (_deleteList.Count < count)
+                   {
+                       i--;
+                       continue;
+                   }
                    worker.ReportProgress(i);
                    System.Threading.Thread.Sleep(100);
                }
                catch (Exception ex)
                {
-
+                   // The other items are still deleted; the first failure is reported at the end.
+                   if (error == null)
+                   {
+                       error = ex;
+                   }
                }
            }
 
            _isDeleting = false;
+           if (error != null)
+           {
+               throw error;
+           }
        }
 
        /// <summary>
@@ -476,9 +505,13 @@ namespace BinBot
                    }
                    try
                    {
-                       // Removing from the collection the worker reads can change Count under it;
-                       // AddElement checks for a shrink to keep its index in step.
-                       _collection.RemoveAt(i);
+                       // The worker reads the collection under the same lock; _currentIndex is kept
+                       // in step with it, as the removed row was shown already.
+                       lock (_collection)
+                       {
+                           _collection.RemoveAt(i);
+                           _currentIndex--;
+                       }
                        System.Threading.Thread.Sleep(10);
                    }
                    catch
@@ -536,16 +569,12 @@ namespace BinBot
 
                    _duplicates.Add(_deleteList[index]);
                    _deleteList.RemoveAt(index);
-                   _currentIndex++;
                    return;
 
                }
 
                else
                {
-                   // _currentIndex is kept in step with the collection, which shrinks by one when
-                   // SyncCollection removes the deleted row.
-                   _currentIndex--;
                    int id = _deleteList[index].DuplicateId;
                    BinFile bf = new BinFile();
                    try
@@ -574,6 +603,7 @@ namespace BinBot
                        consoleProcess.EnableRaisingEvents = true;
 
                        consoleProcess.Start();
+                       consoleProcess.Dispose();
                    }
 
 

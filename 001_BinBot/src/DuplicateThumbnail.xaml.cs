@@ -268,17 +268,17 @@ namespace BinBot
                                     if (bmpImg.Width >= bmpImg.Height)
                                     {
                                         _image.Width = _imageWidth;
-                                        // Landscape: 400x300 gives width 100 and height 75 * 0.75
-                                        // = 56.25.
-                                        _image.Height = _imageHeight * (bmpImg.Height / bmpImg.Width);
+                                        // Landscape: 400x300 gives width 100 and height 100 * 0.75
+                                        // = 75.
+                                        _image.Height = _imageWidth * (bmpImg.Height / bmpImg.Width);
                                     }
 
                                     else
                                     {
                                         _image.Height = _imageHeight;
-                                        // Portrait: 300x400 gives height 75 and width 100 * 0.75 =
-                                        // 75.
-                                        _image.Width = _imageWidth * (bmpImg.Width / bmpImg.Height);
+                                        // Portrait: 300x400 gives height 75 and width 75 * 0.75 =
+                                        // 56.25.
+                                        _image.Width = _imageHeight * (bmpImg.Width / bmpImg.Height);
                                     }
                                 }
                                 _image.Source = bmpImg;

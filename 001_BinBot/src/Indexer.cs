@@ -40,8 +40,9 @@ namespace BinBot {
         public string CurrentPicture {
             get { return _currentPicture; }
             set {
-                // The first picture ever set reveals the preview and its frame; later values only
-                // refresh the image, so the preview stays visible until Stop hides it.
+                // The first picture set, at start or after a Stop, reveals the preview and its
+                // frame; later values only refresh the image, so the preview stays visible until
+                // Stop hides it.
                 if (_currentPicture == null) {
                     Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                         new Action(delegate() { ShowPreview(); }));
@@ -140,15 +141,20 @@ namespace BinBot {
         }
         private void Indexer_Loaded(object sender, RoutedEventArgs e) {
             _currentFolder = "Waiting for start...";
-            SetCurrentFolder();
+            // Written directly: the panel loads collapsed, where SetCurrentFolder changes nothing.
+            labelCurrentFolder.Text = _currentFolder;
+            labelCurrentFolder.ToolTip = _currentFolder;
         }
         private void textBlock1_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e) {
             if (_isExpanded) {
-                _previousButton_MouseDown(null, null);
+                _previousButton_MouseDown(null, e);
             } else {
                 _nextButton_MouseDown(null, null);
             }
-            Indexer_MouseDown(null, null);
+            // Only an opened panel is raised; a shut one stays at its resting level.
+            if (_isExpanded) {
+                Indexer_MouseDown(null, null);
+            }
         }
         private void Indexer_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e) {
             Global.MaxZLevel++;
@@ -163,6 +169,10 @@ namespace BinBot {
             Canvas.SetLeft(this, -580);
             Panel.SetZIndex(this, _zLevel);
             _cogs.Stop();
+            // The click stops here, so Indexer_MouseDown does not raise the panel again.
+            if (e != null) {
+                e.Handled = true;
+            }
         }
         public void _nextButton_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e) {
             _isExpanded = true;
@@ -260,6 +270,8 @@ namespace BinBot {
         private void HidePreview() {
             _preview.Visibility = Visibility.Hidden;
             _border.Visibility = Visibility.Hidden;
+            // The next session's first picture shows the preview again.
+            _currentPicture = null;
         }
         private void ShowPreview() {
             _preview.Visibility = Visibility.Visible;
@@ -307,7 +319,11 @@ namespace BinBot {
             Cursor = System.Windows.Input.Cursors.Arrow;
             _runThread = false;
             // The worker is aborted as well as flagged, so it stops even while it is in its
-            // one-second sleep.
+            // one-second sleep. Abort throws for a suspended thread, so a paused worker is
+            // resumed first.
+            if ((_worker.ThreadState & System.Threading.ThreadState.Suspended) != 0) {
+                _worker.Resume();
+            }
             _worker.Abort();
             _previousButton_MouseDown(null, null);
             _worker = null;

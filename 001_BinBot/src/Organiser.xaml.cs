@@ -61,6 +61,11 @@ namespace BinBot
             _previousButton.Visibility = Visibility.Hidden;
             Canvas.SetLeft(this, -580); 
             Canvas.SetZIndex(this, _zLevel); 
+            // The click stops here, so Organiser_MouseDown does not raise the panel again.
+            if (e != null)
+            {
+                e.Handled = true;
+            }
         }
 
         /// <summary>
