@@ -45,15 +45,17 @@ namespace PhotoDeduplicator.Tests
         }
 
         [Fact]
-        public void CheckForPreferenceMatchesTheValueAsAPrefixSoAnExtensionIsNotAdded()
+        public void CheckForPreferenceMatchesTheWholeValueSoOnlyTheSameValueIsNotAddedTwice()
         {
-            TestDatabase.AddPreference("FileType", "*.bmp;*.jpg");
+            TestDatabase.AddPreference("ExcludedFolder", "/photos/old");
             UserPreferenceFactory factory = new UserPreferenceFactory();
-            Assert.True(factory.CheckForPreference("FileType", "*.bmp"));
-            Assert.False(factory.CheckForPreference("FileType", "*.jpg"));
+            Assert.True(factory.CheckForPreference("ExcludedFolder", "/photos/old"));
+            Assert.False(factory.CheckForPreference("ExcludedFolder", "/photos"));
+            Assert.False(factory.CheckForPreference("ExcludedFolder", ""));
 
-            TestDatabase.AddPreference("FileType", "*.bmp");
-            Assert.Single(ByKey("FileType"));
+            TestDatabase.AddPreference("ExcludedFolder", "/photos");
+            TestDatabase.AddPreference("ExcludedFolder", "/photos/old");
+            Assert.Equal(2, ByKey("ExcludedFolder").Count);
         }
     }
 }

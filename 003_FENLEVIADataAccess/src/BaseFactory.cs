@@ -87,13 +87,13 @@ namespace FENLEVIA.Data.Access {
 			} catch {
 				throw ;
 			} finally {
-				// The connection is only closed when a reader was created; if opening or executing
-				// fails, the connection is left in whatever state it reached.
+				// The reader is closed when one was created, and the connection in every case, also
+				// when opening or executing fails.
 				if ( odr != null ) {
 					odr.Close () ;
 					odr = null ;
-					Connection.Close () ;
 				}
+				Connection.Close () ;
 			}		
 		}
 

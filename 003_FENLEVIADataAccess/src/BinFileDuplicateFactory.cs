@@ -109,10 +109,10 @@ namespace FENLEVIA.Data.Access {
 				cmd.CommandType = CommandType.Text ;
 
 				// No matching row makes ExecuteScalar return null, and the failed cast leaves
-				// iExistsID at -1, meaning "not found".
+				// iExistsID at -1, meaning "not found". A failed query is passed on to the caller.
 				try {
 					iExistsID = ((int)cmd.ExecuteScalar ()) ;
-				} catch {
+				} catch ( NullReferenceException ) {
 					bExists = false ;
 				}
 				if ( iExistsID <= 0 ) {
@@ -248,8 +248,8 @@ namespace FENLEVIA.Data.Access {
 
 				OleDbTransaction ot = null ;
 
-				// Errors are rolled back and not rethrown, so callers cannot tell whether the
-				// statement ran.
+				// Errors are rolled back and rethrown, so callers can tell that the statement did
+				// not run.
 				try {
 					ot = this.Connection.BeginTransaction ( IsolationLevel.ReadCommitted ) ;
 					cmd.Transaction = ot ;
@@ -261,6 +261,7 @@ namespace FENLEVIA.Data.Access {
 					} catch {
 						//conititnue
 					}
+					throw ;
 				}
 
 			} catch {

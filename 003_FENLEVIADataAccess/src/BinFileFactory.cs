@@ -36,8 +36,8 @@ namespace FENLEVIA.Data.Access {
 
 				OleDbTransaction ot = null ;
 
-				// Failures are rolled back and swallowed here, so unlike the other write methods
-				// this one never reports a failed statement to the caller.
+				// Failures are rolled back and passed on to the caller, as in the other write
+				// methods.
 				try {
 					ot = this.Connection.BeginTransaction ( IsolationLevel.ReadCommitted ) ;
 					cmd.Transaction = ot ;
@@ -51,6 +51,7 @@ namespace FENLEVIA.Data.Access {
 					} catch {
 						//conititnue
 					}
+					throw ;
 				}
 
 			} catch {
@@ -86,10 +87,11 @@ namespace FENLEVIA.Data.Access {
 				cmd.CommandType = CommandType.Text ;
 
 				// ExecuteScalar returns null when no row matches, and the cast then throws; that
-				// exception is the "not found" path and leaves iExistsID at -1.
+				// exception is the "not found" path and leaves iExistsID at -1. A failed query is
+				// passed on to the caller.
 				try {
 					iExistsID = ((int)cmd.ExecuteScalar ()) ;
-				} catch {
+				} catch ( NullReferenceException ) {
 					bExists = false ;
 				}
 				if ( iExistsID <= 0 ) {

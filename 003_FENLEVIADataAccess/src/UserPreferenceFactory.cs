@@ -30,14 +30,14 @@ namespace FENLEVIA.Data.Access {
 				} // if
 
 				OleDbCommand cmd = new OleDbCommand ( 
-						"SELECT 1 FROM UserPreference WHERE UserPreferenceKey = ? AND UserPreferenceValue LIKE ?;"
+						"SELECT 1 FROM UserPreference WHERE UserPreferenceKey = ? AND UserPreferenceValue = ?;"
 					);				
 				OleDbParameter param1 = new OleDbParameter ( "@UserPreferenceKey" , OleDbType.VarChar , 255 ) ;
 				param1.Value = key ?? string.Empty ;
 				OleDbParameter param2 = new OleDbParameter ( "@UserPreferenceValue" , OleDbType.VarChar , 255 ) ;
-				// The value is matched as a prefix: "abc" also finds "abcdef". A null value
-				// becomes "%" and matches any value for the key.
-				param2.Value = value + "%" ;
+				// The whole value is matched: "abc" does not find "abcdef". A null value is sent as
+				// an empty string, like the key.
+				param2.Value = value ?? string.Empty ;
 				cmd.Parameters.Add ( param1 ) ;
 				cmd.Parameters.Add ( param2 ) ;
 				cmd.Connection = this.Connection ;
@@ -45,9 +45,9 @@ namespace FENLEVIA.Data.Access {
 
 				try {
 					// An unmatched query returns null and the failed cast leaves iExistsID at -1,
-					// reported as false.
+					// reported as false; a failed query is passed on to the caller.
 					iExistsID = ((int)cmd.ExecuteScalar ()) ;
-				} catch {
+				} catch ( System.NullReferenceException ) {
 					bExists = false ;
 				}
 				if ( iExistsID <= 0 ) {
@@ -88,7 +88,7 @@ namespace FENLEVIA.Data.Access {
 
 				try {
 					iExistsID = ((int)cmd.ExecuteScalar ()) ;
-				} catch {
+				} catch ( System.NullReferenceException ) {
 					bExists = false ;
 				}
 				if ( iExistsID <= 0 ) {
@@ -170,8 +170,7 @@ namespace FENLEVIA.Data.Access {
 			
 			try {
 			
-				// Because the check is prefix based, a new value that starts with an existing
-				// value for the same key is not inserted.
+				// A value already stored for the same key is not inserted again.
 				if ( this.CheckForPreference ( cache["UserPreferenceKey"].ToString () , cache["UserPreferenceValue"].ToString () ) ) {
 					return iRetVal ;
 				} 
