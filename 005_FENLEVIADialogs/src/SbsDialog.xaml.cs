@@ -44,11 +44,12 @@ namespace FENLEVIA.Dialogs
         }
 
         /// <summary>
-        /// Calls Activate repeatedly until the window reports itself active.
+        /// Asks once to bring the window to the front when it is not active; the system may refuse,
+        /// and the dialog then opens behind the active window.
         /// </summary>
         void SbsDialog_Loaded( object sender, RoutedEventArgs e )
         {
-            while( this.IsActive != true ) this.Activate();
+            if( this.IsActive != true ) this.Activate();
         }
 
         // Closes the dialog no matter what

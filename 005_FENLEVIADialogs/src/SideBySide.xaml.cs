@@ -105,9 +105,9 @@ namespace FENLEVIA.Dialogs
 
                 double imageBiggest = 0;
 
-                // Scaling rule: 800x600 gives 320 x 240*(600/800) = 320x180; 600x800 gives 240
-                // tall and 320*(600/800) = 240 wide. Images whose longer side is at most 240 keep
-                // their own size.
+                // Scaling rule, keeping the shape: 800x600 gives 320 x 320*(600/800) = 320x240;
+                // 600x800 gives 240 tall and 240*(600/800) = 180 wide. Images whose longer side is
+                // at most 240 keep their own size.
                 imageBiggest = bmp.Width > bmp.Height ? bmp.Width : bmp.Height;
 
                 // no resize needed if image smaller then the defined picture ceiling
@@ -120,19 +120,20 @@ namespace FENLEVIA.Dialogs
                 else if( bmp.Width >= bmp.Height )
                 {
                   _primaryImage.Width = _imageWidth; // _primaryImage ceiling size
-                  _primaryImage.Height = _imageHeight * ( bmp.Height / bmp.Width );
+                  _primaryImage.Height = _imageWidth * ( bmp.Height / bmp.Width );
                 }
                 else
                 {
                   _primaryImage.Height = _imageHeight; // _primaryImage ceiling size
-                  _primaryImage.Width = _imageWidth * ( bmp.Width / bmp.Height );
+                  _primaryImage.Width = _imageHeight * ( bmp.Width / bmp.Height );
                 }
                 _primaryImage.Source = bmp;
               }
             }
           }
       }
-      catch{/* PlaceHolder have no image catch*/}
+      // A file that cannot be decoded shows no image beside its name.
+      catch{ _primaryImage.Source = null; }
       finally{ if( ms != null ) ms.Close();}
     }
 
@@ -186,19 +187,19 @@ namespace FENLEVIA.Dialogs
               else if( bmp.Width >= bmp.Height )
               {
                 _compareImage.Width = _imageWidth; // _compareImage ceiling size
-                _compareImage.Height = _imageHeight * ( bmp.Height / bmp.Width );
+                _compareImage.Height = _imageWidth * ( bmp.Height / bmp.Width );
               }
               else
               {
                 _compareImage.Height = _imageHeight; // _compareImage ceiling size
-                _compareImage.Width = _imageWidth * ( bmp.Width / bmp.Height );
+                _compareImage.Width = _imageHeight * ( bmp.Width / bmp.Height );
               }
               _compareImage.Source = bmp;
             }
           }
         }
       }
-      catch{/* PlaceHolder have no image catch*/}
+      catch{ _compareImage.Source = null; }
       finally{ if( ms != null ) ms.Close();}
     }
     #endregion
