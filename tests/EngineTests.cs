@@ -39,7 +39,7 @@ namespace PhotoDeduplicator.Tests
             return path;
         }
 
-        // Subscribed as MainWindow subscribes: an unsubscribed FileCount or NewFileCount skips the file.
+        // Subscribed as MainWindow subscribes.
         static void Crawl(IndexEngine engine)
         {
             ManualResetEvent stopped = new ManualResetEvent(false);
@@ -72,12 +72,15 @@ namespace PhotoDeduplicator.Tests
             string different = Picture("c.bmp", 100, 80, Color.FromArgb(10, 20, 200));
             Picture("small.bmp", 40, 40, Color.Red);
             Picture(Path.Combine("sub", "d.bmp"), 100, 80, Color.Green);
+            Picture("tall.bmp", 160, 200, Color.Blue);
 
             Crawl(new IndexEngine());
             Dictionary<string, BinFile> files = Indexed();
-            Assert.Equal(new[] { "a.bmp", "a2.bmp", "c.bmp", "d.bmp" }, new SortedSet<string>(files.Keys));
+            Assert.Equal(new[] { "a.bmp", "a2.bmp", "c.bmp", "d.bmp", "tall.bmp" }, new SortedSet<string>(files.Keys));
             BinFile c = files["c.bmp"];
             Assert.Equal(new[] { 100, 80, 10, 200, 20 }, new[] { c.Width, c.Height, c.R, c.B, c.G });
+            using (Bitmap thumbnail = new Bitmap(files["tall.bmp"].FriendlyName))
+                Assert.Equal(new[] { 120, 150 }, new[] { thumbnail.Width, thumbnail.Height });
             foreach (BinFile file in files.Values)
             {
                 Assert.True(File.Exists(file.FriendlyName));
@@ -87,9 +90,42 @@ namespace PhotoDeduplicator.Tests
             File.Delete(different);
             Crawl(new IndexEngine());
             files = Indexed();
-            Assert.Equal(4, files.Count);
+            Assert.Equal(5, files.Count);
             Assert.True(files["c.bmp"].Ignore);
             Assert.False(files["a.bmp"].Ignore || files["a2.bmp"].Ignore || files["d.bmp"].Ignore);
+        }
+
+        [Fact]
+        public void WithOnlyStoppedSubscribedAndNoFileTypeBitmapsAreIndexedAndDuplicatesReported()
+        {
+            TestDatabase.Execute("DELETE FROM UserPreference WHERE UserPreferenceKey = 'FileType'");
+            Picture("a.bmp", 100, 80, Color.FromArgb(200, 10, 20));
+            Picture(Path.Combine("sub", "a2.bmp"), 100, 80, Color.FromArgb(200, 10, 20));
+
+            ManualResetEvent stopped = new ManualResetEvent(false);
+            IndexEngine index = new IndexEngine();
+            index.Stopped += () => stopped.Set();
+            index.CrawlStart();
+            Assert.True(stopped.WaitOne(60000));
+            Assert.Equal(new[] { "a.bmp", "a2.bmp" }, new SortedSet<string>(Indexed().Keys));
+
+            List<string> found = new List<string>();
+            FENLEVIA.Global.Global.DuplicateFoundHandler global = (binFileId, duplicateId) => found.Add(binFileId + ";" + duplicateId);
+            FENLEVIA.Global.Global.DuplicateFound += global;
+            try
+            {
+                stopped.Reset();
+                CompareEngine compare = new CompareEngine();
+                compare.Stopped += () => stopped.Set();
+                compare.CanStart = true;
+                compare.CompareStart();
+                Assert.True(stopped.WaitOne(60000));
+            }
+            finally
+            {
+                FENLEVIA.Global.Global.DuplicateFound -= global;
+            }
+            Assert.Equal(new[] { "1;2" }, found);
         }
 
         [Fact]

@@ -207,11 +207,12 @@ namespace FENLEVIA.Engines
 
                                                     try
                                                     {
-                                                        // DuplicateFound is raised directly, with no null
-                                                        // check. If it has no subscribers it throws, and the
-                                                        // catch means Global.Duplicate is not set in that
-                                                        // case.
-                                                        DuplicateFound(dup.BinFileId, dup.DuplicateId);
+                                                        // DuplicateFound is raised only when it has
+                                                        // subscribers, so Global.Duplicate is set either way.
+                                                        if (DuplicateFound != null)
+                                                        {
+                                                            DuplicateFound(dup.BinFileId, dup.DuplicateId);
+                                                        }
                                                         int duplicateId = dup.BinFileId;
                                                         FENLEVIA.Global.Global.Duplicate = duplicateId.ToString()
                                                             + ";" + dup.DuplicateId.ToString();

@@ -64,7 +64,7 @@ namespace FENLEVIA.Engines
 
         /// <summary>
         /// Pixel size of the primary image only. Transform walks this many rows and columns in both
-        /// images, so the compare image must be at least as large.
+        /// images, so it counts a smaller compare image as a mismatch.
         /// </summary>
         private Point PixelSize
         {
@@ -95,6 +95,11 @@ namespace FENLEVIA.Engines
                 {
                     try
                     {
+                        // The previous image is released, with its file.
+                        if (_primaryImage != null)
+                        {
+                            _primaryImage.Dispose();
+                        }
                         _primaryImage = new Bitmap(value, false);
                         _pri= GetLine(_primaryImage);
                     }
@@ -125,6 +130,10 @@ namespace FENLEVIA.Engines
                 {
                     try
                     {
+                        if (_compareImage != null)
+                        {
+                            _compareImage.Dispose();
+                        }
                         _compareImage = new Bitmap(value, false);
                         _sec = GetLine(_compareImage);
                     }
@@ -265,8 +274,19 @@ namespace FENLEVIA.Engines
         unsafe internal bool Transform()
         {
             bool allClear = true;
-            // Both the row count and the column count come from the primary image.
+            // A missing image is a mismatch, as in the other compare methods, before anything is
+            // locked.
+            if (_primaryImage == null || _compareImage == null)
+            {
+                return false;
+            }
+            // Both the row count and the column count come from the primary image, so a compare
+            // image smaller in either dimension is a mismatch rather than read past its end.
             Point pixelSize = PixelSize;
+            if (_compareImage.Width < pixelSize.X || _compareImage.Height < pixelSize.Y)
+            {
+                return false;
+            }
 
             LockForeground();
             LockBackground();

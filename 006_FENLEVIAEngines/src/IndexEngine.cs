@@ -55,7 +55,7 @@ namespace FENLEVIA.Engines
 
         /// <summary>
         /// Semicolon-separated list of wildcard patterns. CrawlStart replaces it with the FileType
-        /// preference, or with an empty string when that is not set.
+        /// preference, or with this default when that is not set.
         /// </summary>
         string _pattern = "*.bmp;*.jpg";
         string _ignoreTypeList = "";
@@ -192,10 +192,9 @@ namespace FENLEVIA.Engines
                                                     try
                                                     {
 
-                                                        // These unguarded event calls throw when there is no
-                                                        // subscriber. The empty catch then skips the whole
-                                                        // file, including its database insert.
-                                                        FileCount(_count);
+                                                        // The count events are wrapped like the others, so a
+                                                        // missing subscriber does not skip the file.
+                                                        try { FileCount(_count); } catch { }
                                                         // Short pause after each file to throttle the crawl.
                                                         // At 10 ms each, 10,000 files add at least 100
                                                         // seconds.
@@ -207,7 +206,7 @@ namespace FENLEVIA.Engines
                                                         if (!oBinFile.DoesFileExist())
                                                         {
                                                             newFileCount += 1;
-                                                            NewFileCount(newFileCount);
+                                                            try { NewFileCount(newFileCount); } catch { }
 
                                                             try
                                                             {
@@ -233,12 +232,14 @@ namespace FENLEVIA.Engines
                                                                 {
                                                                     // Images smaller than the minimum skip the insert
                                                                     // entirely, so they are never stored. The image is
-                                                                    // not disposed on this path.
+                                                                    // disposed first, releasing its file.
+                                                                    img.Dispose();
                                                                     continue;
                                                                 }
 
                                                                 if (oBinFile.Height < _minimumHeight)
                                                                 {
+                                                                    img.Dispose();
                                                                     continue;
                                                                 }
 
@@ -251,9 +252,9 @@ namespace FENLEVIA.Engines
 
                                                                 // Images whose longer side is 150 or less keep their
                                                                 // size. Wider or square images become 200 wide with
-                                                                // height 150*h/w. For example, 1000x800 becomes
-                                                                // 200x120. Taller images become 150 tall with width
-                                                                // 200*w/h. For example, 800x1000 becomes 150x160.
+                                                                // height 200*h/w. For example, 1000x800 becomes
+                                                                // 200x160. Taller images become 150 tall with width
+                                                                // 150*w/h. For example, 800x1000 becomes 120x150.
                                                                 if (iImageResultant <= _imageHeight)
                                                                 {
                                                                     _width = img.Width;
@@ -262,12 +263,12 @@ namespace FENLEVIA.Engines
                                                                 else if (img.Width >= img.Height)
                                                                 {
                                                                     _width = _imageWidth;
-                                                                    _height = _imageHeight * ((double)img.Height / (double)img.Width);
+                                                                    _height = _imageWidth * ((double)img.Height / (double)img.Width);
                                                                 }
                                                                 else
                                                                 {
                                                                     _height = _imageHeight;
-                                                                    _width = _imageWidth * ((double)img.Width / (double)img.Height);
+                                                                    _width = _imageHeight * ((double)img.Width / (double)img.Height);
                                                                 }
 
                                                                 Image imgThumb;
@@ -400,7 +401,7 @@ namespace FENLEVIA.Engines
 
                                                             try
                                                             {
-                                                               FileCount(_count);
+                                                               try { FileCount(_count); } catch { }
 
                                                                 Thread.Sleep(10);
 
@@ -409,7 +410,7 @@ namespace FENLEVIA.Engines
                                                                 {
                                                                     
                                                                     newFileCount += 1;
-                                                                    NewFileCount (newFileCount);
+                                                                    try { NewFileCount (newFileCount); } catch { }
 
                                                                     try
                                                                     {
@@ -431,13 +432,15 @@ namespace FENLEVIA.Engines
                                                                         // width filter
                                                                         if (oBinFile.Width < _minimumWidth)
                                                                         {
-                                                                            // Too-small images are skipped without an insert and
-                                                                            // without disposing the image.
+                                                                            // Too-small images are skipped without an insert; the
+                                                                            // image is disposed first.
+                                                                            img.Dispose();
                                                                             continue;
                                                                         }
 
                                                                         if (oBinFile.Height < _minimumHeight)
                                                                         {
+                                                                            img.Dispose();
                                                                             continue;
                                                                         }
 
@@ -453,17 +456,17 @@ namespace FENLEVIA.Engines
                                                                         else if (img.Width >= img.Height)
                                                                         {
                                                                             _width = _imageWidth;
-                                                                            _height = _imageHeight * ((double)img.Height / (double)img.Width);
+                                                                            _height = _imageWidth * ((double)img.Height / (double)img.Width);
                                                                         }
                                                                         else
                                                                         {
                                                                             _height = _imageHeight;
-                                                                            _width = _imageWidth * ((double)img.Width / (double)img.Height);
+                                                                            _width = _imageHeight * ((double)img.Width / (double)img.Height);
                                                                         }
 
                                                                         Image imgThumb;
                                                                         // Same size rules as for root files. For example,
-                                                                        // 1000x800 becomes 200x120.
+                                                                        // 1000x800 becomes 200x160.
                                                                         imgThumb = img.GetThumbnailImage((int)_width, (int)_height, null, new System.IntPtr());
 
                                                                         img.Dispose();
@@ -578,13 +581,13 @@ namespace FENLEVIA.Engines
                                             try
                                             {
 
-                                                FileCount(_count);
+                                                try { FileCount(_count); } catch { }
                                                 Thread.Sleep(10);
 
                                                 if (!oBinFile.DoesFileExist())
                                                 {
                                                     newFileCount += 1;
-                                                    NewFileCount(newFileCount);
+                                                    try { NewFileCount(newFileCount); } catch { }
 
                                                     try
                                                     {
@@ -605,11 +608,13 @@ namespace FENLEVIA.Engines
                                                         if (oBinFile.Width < _minimumWidth)
                                                         {
                                                             // Too-small images are never inserted.
+                                                            img.Dispose();
                                                             continue;
                                                         }
 
                                                         if (oBinFile.Height < _minimumHeight)
                                                         {
+                                                            img.Dispose();
                                                             continue;
                                                         }
 
@@ -628,12 +633,12 @@ namespace FENLEVIA.Engines
                                                         {
                                                             _width = _imageWidth;
                                                             // Example: 1600x1200 becomes 200x150.
-                                                            _height = _imageHeight * ((double)img.Height / (double)img.Width);
+                                                            _height = _imageWidth * ((double)img.Height / (double)img.Width);
                                                         }
                                                         else
                                                         {
                                                             _height = _imageHeight;
-                                                            _width = _imageWidth * ((double)img.Width / (double)img.Height);
+                                                            _width = _imageHeight * ((double)img.Width / (double)img.Height);
                                                         }
 
                                                         Image imgThumb;
@@ -750,7 +755,7 @@ namespace FENLEVIA.Engines
 
                                                 try
                                                 {
-                                                    FileCount(_count);
+                                                    try { FileCount(_count); } catch { }
 
                                                     Thread.Sleep(10);
 
@@ -758,7 +763,7 @@ namespace FENLEVIA.Engines
                                                     {
 
                                                         newFileCount += 1;
-                                                        NewFileCount (newFileCount);
+                                                        try { NewFileCount (newFileCount); } catch { }
 
                                                         try
                                                         {
@@ -781,11 +786,13 @@ namespace FENLEVIA.Engines
                                                             if (oBinFile.Width < _minimumWidth)
                                                             {
                                                                 // Too-small images are skipped with no insert.
+                                                                img.Dispose();
                                                                 continue;
                                                             }
 
                                                             if (oBinFile.Height < _minimumHeight)
                                                             {
+                                                                img.Dispose();
                                                                 continue;
                                                             }
 
@@ -801,13 +808,13 @@ namespace FENLEVIA.Engines
                                                             else if (img.Width >= img.Height)
                                                             {
                                                                 _width = _imageWidth;
-                                                                _height = _imageHeight * ((double)img.Height / (double)img.Width);
+                                                                _height = _imageWidth * ((double)img.Height / (double)img.Width);
                                                             }
                                                             else
                                                             {
                                                                 _height = _imageHeight;
-                                                                // Example: 600x1200 becomes 100x150.
-                                                                _width = _imageWidth * ((double)img.Width / (double)img.Height);
+                                                                // Example: 600x1200 becomes 75x150.
+                                                                _width = _imageHeight * ((double)img.Width / (double)img.Height);
                                                             }
 
                                                             Image imgThumb;
@@ -893,12 +900,13 @@ namespace FENLEVIA.Engines
             {
 
                 // ActivateDuplicate runs before "Done" and Stopped, so subscribers see the updated
-                // duplicate state. If any of them throws, the rest are skipped silently.
+                // duplicate state. If ActivateDuplicate or Stopped throws, the rest are skipped
+                // silently.
                 try
                 {
                     ActivateDuplicate();
 
-                    DirectoryName("Done");
+                    try { DirectoryName("Done"); } catch { }
                     Stopped();
                 }
                 catch { }
@@ -928,9 +936,9 @@ namespace FENLEVIA.Engines
                 {
                     result.Add(d);
 
-                    // Unguarded event call. With no subscriber it throws, and the catch does not
-                    // handle NullReferenceException.
-                    DirectoryName("Getting sub-folders of " + path);
+                    // Wrapped like the other progress events, so a missing subscriber does not end
+                    // the walk.
+                    try { DirectoryName("Getting sub-folders of " + path); } catch { }
 
                     GetDirectories(d);
                 }
@@ -1029,15 +1037,14 @@ namespace FENLEVIA.Engines
             //get the file types
 
             _preference.GetUserPreferenceByKey("FileType");
-            // With no FileType preference the pattern becomes empty rather than the default
-            // "*.bmp;*.jpg".
+            // With no FileType preference the pattern is the default "*.bmp;*.jpg".
             if (_preference.Count > 0)
             {
                 _pattern = _preference[0].UserPreferenceValue;
             }
             else
             {
-                _pattern = "";
+                _pattern = "*.bmp;*.jpg";
             }
 
 

@@ -112,8 +112,16 @@ namespace FENLEVIA.Engines
         /// </summary>
         public void Start()
         {
+            // Without a counter (the constructor failed) there is nothing to monitor.
+            if (_ramCounter == null)
+            {
+                return;
+            }
             _runThread = true;
             _worker = new Thread(new ThreadStart(GetRamCounter));
+            // A background thread, so the monitor does not keep the process alive when Stop is
+            // never called.
+            _worker.IsBackground = true;
             _worker.Start();
         }
 
