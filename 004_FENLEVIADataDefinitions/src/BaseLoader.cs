@@ -37,6 +37,8 @@ namespace FENLEVIA.Data.Definitions
 				ds.ReadXmlSchema(reader);
 				s.Seek(0, SeekOrigin.Begin);
 			}
+			reader.Close();
+			s.Close();
 			return ds.Tables[0];
 		}
 	}

@@ -44,8 +44,8 @@ namespace FENLEVIA.Data.Definitions
 					}
 					catch(Exception ex)
 					{
+						// The clone keeps the columns and drops the rows.
 						DataTable newTable = (DataTable)_table.Clone();
-						newTable.Reset();
 						_table = newTable;
 						row = _table.NewRow();
 					}
