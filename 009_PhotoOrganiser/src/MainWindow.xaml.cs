@@ -231,9 +231,9 @@ namespace PhotoOrganiser
                     me.MakeOneButtonOk();
                     me.Caption = "Photo De-duplicator is still working";
                     me.Message = "Photo De-duplicator has been reduced to the system tray to preserve resources. You can restore Photo De-duplicator by clicking on the IxreZa icon in the system tray.";
+                    me.Topmost = true;
 
                     me.ShowDialog();
-                    me.Topmost = true;
                 }
                 catch
                 {
@@ -283,8 +283,8 @@ namespace PhotoOrganiser
                     return;
                 }
 
-                //don't continue if deleting engine is busy
-                if (_deduplicator.IsDeleting)
+                //don't continue if deleting engine is busy (IsDeleting is set only once DoWork runs)
+                if (_deduplicator.IsDeleting || _deleteWorker.IsBusy)
                 {
                     MPMessageBox me = new MPMessageBox();
 
@@ -350,8 +350,10 @@ namespace PhotoOrganiser
                 UpdateActivity();
 
                 ((System.Windows.UIElement)_cd).Visibility = Visibility.Visible;
-                // The bar's upper bound is the confirmed count, and each progress report adds one.
-                // With 4 images selected, the bar fills after 4 reports.
+                // The bar's upper bound is the confirmed count, and each progress report adds one
+                // to a count that starts again at 0. With 4 images selected, the bar fills after 4
+                // reports.
+                _pbCurrent = 0;
                 _pb.UpperBound = i;
                 _cd.Start();
                 ((System.Windows.UIElement)_pb).Visibility = Visibility.Visible;
@@ -360,8 +362,8 @@ namespace PhotoOrganiser
                 // because Invoke waits for it. DoWork therefore always sees a complete list.
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Action(() => { _deduplicator.ConstructDeleteList(); }));
 
-                // RunWorkerAsync throws if the worker is already running. The IsDeleting check
-                // above is what keeps a second Delete key press from reaching this line.
+                // RunWorkerAsync throws if the worker is already running. The IsDeleting and IsBusy
+                // check above is what keeps a second Delete key press from reaching this line.
                 this._deleteWorker.RunWorkerAsync();
                 return;
             }
@@ -370,13 +372,13 @@ namespace PhotoOrganiser
             if (e.Key == Key.LeftCtrl || e.Key == Key.RightCtrl)
             {
                 // The flag is set on key down and is cleared only by a following Delete or A, so
-                // Ctrl+A is detected across two KeyDown events.
+                // Ctrl+A is detected across two KeyDown events while Ctrl is still held.
                 _ctrlPressed = true;
                 return;
             }
 
             //only allow select all/deselect if we are in full version
-            if (e.Key == Key.A && _ctrlPressed)
+            if (e.Key == Key.A && _ctrlPressed && (Keyboard.Modifiers & ModifierKeys.Control) != 0)
             {
                 _ctrlPressed = false;
 
@@ -413,8 +415,10 @@ namespace PhotoOrganiser
         private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             _sysTray.Visible = false;
-            // The icon is hidden before the reference is dropped, so it does not stay in the tray
-            // after the window closes.
+            // The icon is hidden, then it and its Icon are disposed before the reference is
+            // dropped, so it does not stay in the tray after the window closes.
+            _sysTray.Icon.Dispose();
+            _sysTray.Dispose();
             _sysTray = null;
 
             //stop theads
