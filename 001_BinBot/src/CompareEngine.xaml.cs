@@ -239,9 +239,6 @@ namespace BinBot
             else
             {
                 _nextButton_MouseDown(null, null);
-            }
-            if (_isExpanded)
-            {
                 CompareEngine_MouseDown(null, null);
             }
         }

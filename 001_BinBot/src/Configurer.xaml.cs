@@ -167,9 +167,6 @@ namespace BinBot
             else
             {
                 _nextButton_MouseDown(null, null);
-            }
-            if (_isExpanded)
-            {
                 Configurer_MouseDown(null, null); 
             }
         }

@@ -149,10 +149,8 @@ namespace BinBot {
             if (_isExpanded) {
                 _previousButton_MouseDown(null, e);
             } else {
+                // Only an opened panel is raised; a shut one stays at its resting level.
                 _nextButton_MouseDown(null, null);
-            }
-            // Only an opened panel is raised; a shut one stays at its resting level.
-            if (_isExpanded) {
                 Indexer_MouseDown(null, null);
             }
         }
