@@ -42,16 +42,40 @@ namespace PhotoDeduplicator.Tests
         // Subscribed as MainWindow subscribes.
         static void Crawl(IndexEngine engine)
         {
-            ManualResetEvent stopped = new ManualResetEvent(false);
             engine.DirectoryName += name => { };
             engine.FileCount += count => { };
             engine.NewFileCount += count => { };
             engine.FolderCount += count => { };
             engine.CurrentFolderCount += count => { };
             engine.CurrentPicture += path => { };
+            CrawlToStop(engine);
+        }
+
+        static void CrawlToStop(IndexEngine engine)
+        {
+            ManualResetEvent stopped = new ManualResetEvent(false);
             engine.Stopped += () => stopped.Set();
             engine.CrawlStart();
             Assert.True(stopped.WaitOne(60000));
+        }
+
+        // Runs the comparison to its end, adding each Global.DuplicateFound to found.
+        static void CompareToStop(CompareEngine engine, List<string> found)
+        {
+            FENLEVIA.Global.Global.DuplicateFoundHandler global = (binFileId, duplicateId) => found.Add("global " + binFileId + ";" + duplicateId);
+            FENLEVIA.Global.Global.DuplicateFound += global;
+            try
+            {
+                ManualResetEvent stopped = new ManualResetEvent(false);
+                engine.Stopped += () => stopped.Set();
+                engine.CanStart = true;
+                engine.CompareStart();
+                Assert.True(stopped.WaitOne(60000));
+            }
+            finally
+            {
+                FENLEVIA.Global.Global.DuplicateFound -= global;
+            }
         }
 
         static Dictionary<string, BinFile> Indexed()
@@ -102,30 +126,12 @@ namespace PhotoDeduplicator.Tests
             Picture("a.bmp", 100, 80, Color.FromArgb(200, 10, 20));
             Picture(Path.Combine("sub", "a2.bmp"), 100, 80, Color.FromArgb(200, 10, 20));
 
-            ManualResetEvent stopped = new ManualResetEvent(false);
-            IndexEngine index = new IndexEngine();
-            index.Stopped += () => stopped.Set();
-            index.CrawlStart();
-            Assert.True(stopped.WaitOne(60000));
+            CrawlToStop(new IndexEngine());
             Assert.Equal(new[] { "a.bmp", "a2.bmp" }, new SortedSet<string>(Indexed().Keys));
 
             List<string> found = new List<string>();
-            FENLEVIA.Global.Global.DuplicateFoundHandler global = (binFileId, duplicateId) => found.Add(binFileId + ";" + duplicateId);
-            FENLEVIA.Global.Global.DuplicateFound += global;
-            try
-            {
-                stopped.Reset();
-                CompareEngine compare = new CompareEngine();
-                compare.Stopped += () => stopped.Set();
-                compare.CanStart = true;
-                compare.CompareStart();
-                Assert.True(stopped.WaitOne(60000));
-            }
-            finally
-            {
-                FENLEVIA.Global.Global.DuplicateFound -= global;
-            }
-            Assert.Equal(new[] { "1;2" }, found);
+            CompareToStop(new CompareEngine(), found);
+            Assert.Equal(new[] { "global 1;2" }, found);
         }
 
         [Fact]
@@ -152,22 +158,9 @@ namespace PhotoDeduplicator.Tests
             Dictionary<string, BinFile> files = Indexed();
 
             List<string> found = new List<string>();
-            FENLEVIA.Global.Global.DuplicateFoundHandler global = (binFileId, duplicateId) => found.Add("global " + binFileId + ";" + duplicateId);
-            FENLEVIA.Global.Global.DuplicateFound += global;
-            try
-            {
-                ManualResetEvent stopped = new ManualResetEvent(false);
-                CompareEngine engine = new CompareEngine();
-                engine.DuplicateFound += (binFileId, duplicateId) => found.Add("engine " + binFileId + ";" + duplicateId);
-                engine.Stopped += () => stopped.Set();
-                engine.CanStart = true;
-                engine.CompareStart();
-                Assert.True(stopped.WaitOne(60000));
-            }
-            finally
-            {
-                FENLEVIA.Global.Global.DuplicateFound -= global;
-            }
+            CompareEngine engine = new CompareEngine();
+            engine.DuplicateFound += (binFileId, duplicateId) => found.Add("engine " + binFileId + ";" + duplicateId);
+            CompareToStop(engine, found);
 
             int first = Math.Min(files["a.bmp"].BinFileId, files["a2.bmp"].BinFileId);
             int second = Math.Max(files["a.bmp"].BinFileId, files["a2.bmp"].BinFileId);
