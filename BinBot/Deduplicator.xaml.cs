@@ -123,9 +123,7 @@ namespace BinBot
                     }
 
 
-                    int index = _currentIndex;
-
-                    for (int i = index; i < _collection.Count; i++)
+                    for (int i = _currentIndex; i < _collection.Count; i++)
                     {
 
                         try

@@ -52,21 +52,21 @@ namespace BinBot
                 _green.X2 = 0;
             }
             else
-                if (_currentValue >= (double).66)
+                if (_currentValue >= .66)
                 {
                     _red.X2 = (1 - _currentValue) * 100;
                     _orange.X2 = (1 - _currentValue) * 100;
                     _green.X2 = (1 - _currentValue) * 100;
                 }
                 else
-                    if (_currentValue >= (double).33)
+                    if (_currentValue >= .33)
                     {
                         _red.X2 = (1 - _currentValue) * 100;
                         _orange.X2 = (1 - _currentValue) * 100;
                         _green.X2 = 33;
                     }
                     else
-                        if (_currentValue < (double).33 && _currentValue > 0)
+                        if (_currentValue < .33 && _currentValue > 0)
                         {
                             _red.X2 = (1 - _currentValue) * 100;
                             _orange.X2 = 66;

@@ -45,8 +45,7 @@ namespace FENLEVIA.Data.Definitions
 					catch(Exception ex)
 					{
 						// The clone keeps the columns and drops the rows.
-						DataTable newTable = (DataTable)_table.Clone();
-						_table = newTable;
+						_table = _table.Clone();
 						row = _table.NewRow();
 					}
 				}

@@ -102,7 +102,7 @@ namespace FENLEVIA.Dialogs
 
       _workSpace.Children.Add( control );
 
-      Canvas.SetLeft( control, 00 );
+      Canvas.SetLeft( control, 0 );
       Canvas.SetTop( control, 90 );
     }
 

@@ -213,8 +213,7 @@ namespace FENLEVIA.Engines
                                                         {
                                                             DuplicateFound(dup.BinFileId, dup.DuplicateId);
                                                         }
-                                                        int duplicateId = dup.BinFileId;
-                                                        FENLEVIA.Global.Global.Duplicate = duplicateId.ToString()
+                                                        FENLEVIA.Global.Global.Duplicate = dup.BinFileId.ToString()
                                                             + ";" + dup.DuplicateId.ToString();
                                                     }
                                                     catch

@@ -129,11 +129,10 @@ namespace FENLEVIA.Engines
           
             int _count = 0;
             int newFileCount = 0;
-            string _v = _pattern;
 
             // With an empty pattern this gives one empty pattern. Each folder is then searched
             // with "", and what that search returns depends on Directory.GetFileSystemEntries.
-            string[] _types = _v.Split(';');
+            string[] _types = _pattern.Split(';');
             
 
             try
@@ -211,7 +210,7 @@ namespace FENLEVIA.Engines
                                                             try
                                                             {
                                                                 //generate a thumbnail
-                                                                Image img = new Bitmap(ll[index]);
+                                                                Bitmap img = new Bitmap(ll[index]);
 
                                                                 oBinFile.Width = img.Width ;
                                                                 oBinFile.Height = img.Height;
@@ -219,7 +218,7 @@ namespace FENLEVIA.Engines
                                                                 Color c;
                                                                 // Colour of the top-left pixel is stored as a cheap
                                                                 // fingerprint for spotting duplicates.
-                                                                c = (img as Bitmap).GetPixel(0, 0);
+                                                                c = img.GetPixel(0, 0);
 
                                                                 oBinFile.R = c.R;
                                                                 oBinFile.B = c.B;
@@ -417,10 +416,10 @@ namespace FENLEVIA.Engines
 
                                                                         //generate a thumbnail
 
-                                                                        Image img = new Bitmap(ml[j]);
+                                                                        Bitmap img = new Bitmap(ml[j]);
 
                                                                         Color c;
-                                                                        c = (img as Bitmap).GetPixel(0, 0);
+                                                                        c = img.GetPixel(0, 0);
 
                                                                         oBinFile.R = c.R;
                                                                         oBinFile.B = c.B;
@@ -592,10 +591,10 @@ namespace FENLEVIA.Engines
                                                     try
                                                     {
                                                         //generate a thumbnail
-                                                        Image img = new Bitmap(ll[index]);
+                                                        Bitmap img = new Bitmap(ll[index]);
 
                                                         Color c;
-                                                        c = (img as Bitmap).GetPixel(0, 0);
+                                                        c = img.GetPixel(0, 0);
 
                                                         oBinFile.R = c.R;
                                                         oBinFile.B = c.B;
@@ -770,10 +769,10 @@ namespace FENLEVIA.Engines
 
                                                             //generate a thumbnail
 
-                                                            Image img = new Bitmap(ml[j]);
+                                                            Bitmap img = new Bitmap(ml[j]);
 
                                                             Color c;
-                                                            c = (img as Bitmap).GetPixel(0, 0);
+                                                            c = img.GetPixel(0, 0);
 
                                                             oBinFile.R = c.R;
                                                             oBinFile.B = c.B;

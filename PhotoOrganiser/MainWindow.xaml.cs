@@ -101,8 +101,8 @@ namespace PhotoOrganiser
                 ((System.Windows.Controls.Primitives.StatusBarItem)_status.Items[5]).Content = _ri;
                 ((System.Windows.Controls.Primitives.StatusBarItem)_status.Items[6]).Content = _cd;
                 ((System.Windows.Controls.Primitives.StatusBarItem)_status.Items[7]).Content = _pb;
-                ((System.Windows.UIElement)_cd).Visibility = Visibility.Hidden;
-                ((System.Windows.UIElement)_pb).Visibility = Visibility.Hidden;
+                _cd.Visibility = Visibility.Hidden;
+                _pb.Visibility = Visibility.Hidden;
 
                 // The worker's handlers are attached once here. Each RunWorkerAsync reuses them.
                 InitializeBackgoundWorker();
@@ -134,8 +134,8 @@ namespace PhotoOrganiser
             _deduplicator.IsDeleting = false;
 
             _cd.Stop();
-            ((System.Windows.UIElement)_cd).Visibility = Visibility.Hidden;
-            ((System.Windows.UIElement)_pb).Visibility = Visibility.Hidden;
+            _cd.Visibility = Visibility.Hidden;
+            _pb.Visibility = Visibility.Hidden;
 
             //check for warning
             if (e.Error != null)
@@ -349,14 +349,14 @@ namespace PhotoOrganiser
                 _currentActivity = "Deleting duplicate images...";
                 UpdateActivity();
 
-                ((System.Windows.UIElement)_cd).Visibility = Visibility.Visible;
+                _cd.Visibility = Visibility.Visible;
                 // The bar's upper bound is the confirmed count, and each progress report adds one
                 // to a count that starts again at 0. With 4 images selected, the bar fills after 4
                 // reports.
                 _pbCurrent = 0;
                 _pb.UpperBound = i;
                 _cd.Start();
-                ((System.Windows.UIElement)_pb).Visibility = Visibility.Visible;
+                _pb.Visibility = Visibility.Visible;
 
                 // The delete list is built on the UI thread and finished before the worker starts,
                 // because Invoke waits for it. DoWork therefore always sees a complete list.
