@@ -22,7 +22,7 @@ namespace BinBot
         /// </summary>
         private readonly List<string> _imageNames = new List<string>();
         private Thread _thread;
-        private bool _runthread = true;
+        private bool _runThread = true;
 
         public CogsDisplay()
         {
@@ -44,7 +44,7 @@ namespace BinBot
         public void Start()
         {
             _index = 0;
-            _runthread = true;
+            _runThread = true;
             _thread = new Thread(ChangeIndex);
             // A background thread, so the animation does not keep the process alive when the
             // hosting window closes without calling Stop.
@@ -58,7 +58,7 @@ namespace BinBot
         /// </summary>
         public void Stop()
         {
-            _runthread = false;
+            _runThread = false;
             _thread.Abort();
         }
 
@@ -69,8 +69,8 @@ namespace BinBot
             {
                 // _index may be changed by the timer thread between reads; an out-of-range or
                 // missing resource drops into the outer catch, which resets to the first frame.
-                var manifestResourceStream = _imageNames[_index];
-                using (var stm = Assembly.GetExecutingAssembly().GetManifestResourceStream(manifestResourceStream))
+                var resourceName = _imageNames[_index];
+                using (var stm = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
                 {
                     try
                     {
@@ -111,7 +111,7 @@ namespace BinBot
         {
             // Steps 1..8 then wraps to 0, so the first frame shown after Start is the second one;
             // each frame lasts 200 ms, so a full cycle of nine takes 1.8 s.
-            while (_runthread)
+            while (_runThread)
             {
                 // The wrap value 8 is the last index of the nine names; adding frames needs this
                 // changed as well.

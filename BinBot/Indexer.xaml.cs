@@ -198,11 +198,11 @@ namespace BinBot {
                 int seconds = _elapsedTime.Seconds;
 
                 // Each label is singular only for exactly one, e.g. 1 hour 2 minutes 1 second.
-                string secondLabel = hours == 1 ? " hour " : " hours ";
+                string hourLabel = hours == 1 ? " hour " : " hours ";
                 string minuteLabel = minutes == 1 ? " minute " : " minutes ";
                 string secondsLabel = seconds == 1 ? " second" : " seconds";
 
-                _lapsedValue = hours.ToString() + secondLabel + minutes.ToString() + minuteLabel + seconds.ToString() + secondsLabel;
+                _lapsedValue = hours.ToString() + hourLabel + minutes.ToString() + minuteLabel + seconds.ToString() + secondsLabel;
                 Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                     new Action(delegate() { SetLapsedValue(); }));
                 Thread.Sleep(1000);
@@ -229,33 +229,33 @@ namespace BinBot {
                     using (ms = new System.IO.MemoryStream(buffer)) {
                         lock (ms) {
                             ms.Seek(0, System.IO.SeekOrigin.Begin);
-                            System.Windows.Media.Imaging.BitmapImage ret = new System.Windows.Media.Imaging.BitmapImage();
-                            ret.BeginInit();
-                            ret.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
-                            ret.StreamSource = ms;
-                            ret.EndInit();
+                            System.Windows.Media.Imaging.BitmapImage bitmap = new System.Windows.Media.Imaging.BitmapImage();
+                            bitmap.BeginInit();
+                            bitmap.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+                            bitmap.StreamSource = ms;
+                            bitmap.EndInit();
 
                             // The longer side is scaled to 65 and the other keeps the ratio, e.g.
                             // 200x100 becomes 65x32.5; pictures no larger than 65 keep their own
                             // size.
-                            double maxSize = ret.Width > ret.Height ? ret.Width : ret.Height;
+                            double maxSize = bitmap.Width > bitmap.Height ? bitmap.Width : bitmap.Height;
 
                             if (maxSize <= 65d) {
-                                _preview.Width = ret.Width;
-                                _preview.Height = ret.Height;
-                            } else if (ret.Width >= ret.Height) {
+                                _preview.Width = bitmap.Width;
+                                _preview.Height = bitmap.Height;
+                            } else if (bitmap.Width >= bitmap.Height) {
                                 _preview.Width = 65.0;
-                                _preview.Height = 65.0 * (ret.Height / ret.Width);
+                                _preview.Height = 65.0 * (bitmap.Height / bitmap.Width);
                             } else {
                                 _preview.Height = 65.0;
-                                _preview.Width = 65.0 * (ret.Width / ret.Height);
+                                _preview.Width = 65.0 * (bitmap.Width / bitmap.Height);
                             }
                             // The frame is 2 wider and taller than the image to make room for its
                             // 1-pixel border on each side.
                             _border.Width = _preview.Width + 2.0;
                             _border.Height = _preview.Height + 2.0;
 
-                            _preview.Source = ret;
+                            _preview.Source = bitmap;
                         }
                     }
                 }

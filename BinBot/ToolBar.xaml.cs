@@ -51,7 +51,7 @@ namespace BinBot
             // The shared MaxZLevel is set to this control's ZIndex on construction, so creating
             // another control also sets it.
             FENLEVIA.Global.Global.MaxZLevel = _zLevel;
-            this.MouseDown += new MouseButtonEventHandler(Indexer_MouseDown);
+            this.MouseDown += new MouseButtonEventHandler(ToolBar_MouseDown);
 
             FENLEVIA.Global.Global.RegistrationChanged +=  new FENLEVIA.Global.Global.RegistrationChangedHandler(Global_RegistrationChanged);
         }
@@ -91,15 +91,15 @@ namespace BinBot
                _nextButton_MouseDown(null, null);
            }
            // Brings the bar to the front after toggling, even when collapsing reset it to _zLevel.
-           Indexer_MouseDown(null, null);
+           ToolBar_MouseDown(null, null);
         }
 
         /// <summary>
-        /// Indexer_MouseDown()
+        /// ToolBar_MouseDown()
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Indexer_MouseDown(object sender, MouseButtonEventArgs e)
+        private void ToolBar_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // Each click raises the shared counter by one so the clicked control sits above all
             // others; the counter only grows.

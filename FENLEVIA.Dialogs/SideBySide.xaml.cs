@@ -13,7 +13,7 @@ namespace FENLEVIA.Dialogs
   /// </summary>
   public partial class SideBySide : UserControl
   {
-    #region Fileds
+    #region Fields
     private const double _imageWidth = 320;
     private const double _imageHeight = 240;
     private string _primaryImagePath = null;

@@ -166,16 +166,16 @@ namespace FENLEVIA.Engines
         /// </summary>
         unsafe internal bool DeepCompare()
         {
-            bool isball = false;
+            bool isMatch = false;
             // Returns false when either image is missing or failed to load.
-            if (_primaryImage == null)   {   return isball;  }
-            if (_compareImage == null)   {   return isball;}
+            if (_primaryImage == null)   {   return isMatch;  }
+            if (_compareImage == null)   {   return isMatch;}
 
-            int Width = _primaryImage.Width <= _compareImage.Width ? _primaryImage.Width : _compareImage.Width;
+            int width = _primaryImage.Width <= _compareImage.Width ? _primaryImage.Width : _compareImage.Width;
             int height = _primaryImage.Height <= _compareImage.Height ? _primaryImage.Height : _compareImage.Height;
             bool allClear = true;
 
-            for (int ix = 0; ix <Width; ++ix)
+            for (int ix = 0; ix <width; ++ix)
             {
            
                 for (int iy = 0; iy < height; ++iy)
@@ -194,18 +194,18 @@ namespace FENLEVIA.Engines
                 }
             }
 
-            isball = allClear;
+            isMatch = allClear;
 
             // On a mismatch the compare image is disposed and cleared, so the next compare needs
             // CompareImagePath to be set again. A match keeps it.
-            if (!isball)
+            if (!isMatch)
             {
                
                 _compareImage.Dispose();
                 _compareImage = null;
             }
 
-            return isball;
+            return isMatch;
         }
 
         /// <summary>
@@ -215,16 +215,16 @@ namespace FENLEVIA.Engines
         /// </summary>
         internal bool CompareImages()
         {
-            bool isball = false;
+            bool isMatch = false;
 
             if (_primaryImage == null)
             {
-                return isball;
+                return isMatch;
             }
 
              if (_compareImage == null)
             {
-                return isball;
+                return isMatch;
             }
 
             #region version 2
@@ -238,7 +238,7 @@ namespace FENLEVIA.Engines
                 {
                     if (_pri[x] != _sec[x])
                     {
-                        isball = false;
+                        isMatch = false;
                         allClear = false;
                         break;
                     }
@@ -246,24 +246,24 @@ namespace FENLEVIA.Engines
                 catch
                 {
                     allClear = false;
-                    isball = false;
+                    isMatch = false;
                 }
             }
 
             // An empty primary list (image under 2 pixels on a side) leaves allClear true, so the
             // images count as equal.
-            isball = allClear;
+            isMatch = allClear;
             #endregion
 
             // Like DeepCompare, a mismatch disposes the compare image and it must be loaded again.
-            if (!isball)
+            if (!isMatch)
             {
                 
                 _compareImage.Dispose();
                 _compareImage = null;
             }
 
-            return isball;
+            return isMatch;
         }
 
         /// <summary>

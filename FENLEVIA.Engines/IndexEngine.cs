@@ -83,7 +83,7 @@ namespace FENLEVIA.Engines
         /// Flat list of sub-folders under the current root. It is cleared before each root and
         /// filled by GetDirectories.
         /// </summary>
-        List<String> result = new List<string>();
+        List<String> _subFolders = new List<string>();
         /// <summary>
         /// Roots taken from the SearchPath preference. When the list is empty, all ready fixed,
         /// network and removable drives are crawled instead.
@@ -154,7 +154,7 @@ namespace FENLEVIA.Engines
                                 #region level 1
                                 try
                                 {
-                                    result.Clear();
+                                    _subFolders.Clear();
                                     // Progress event calls are wrapped because no one may be
                                     // subscribed. An event with no handlers is null and would
                                     // throw.
@@ -168,14 +168,14 @@ namespace FENLEVIA.Engines
                                         // Returns folder entries too, so the File.Exists check
                                         // below filters them out. A file matching two patterns is
                                         // handled twice.
-                                        string[] ll = Directory.GetFileSystemEntries(d, _types[ii]);
+                                        string[] rootEntries = Directory.GetFileSystemEntries(d, _types[ii]);
 
-                                        for (int index = 0; index < ll.Length; index++)
+                                        for (int index = 0; index < rootEntries.Length; index++)
                                         {
                                             BinFile oBinFile = new BinFile();
                                             oBinFile.DateLastChecked = _dateTime;
                                             oBinFile.DoesExist = true;
-                                            oBinFile.PhysicalName = ll[index];
+                                            oBinFile.PhysicalName = rootEntries[index];
                                             // Root files and sub-folder files are both stored with
                                             // LevelId 1.
                                             oBinFile.LevelId = 1;      // crawled level 1 search
@@ -184,7 +184,7 @@ namespace FENLEVIA.Engines
 
                                             try
                                             {
-                                                if (File.Exists(ll[index]))
+                                                if (File.Exists(rootEntries[index]))
                                                 {
                                                     _count += 1;
 
@@ -210,7 +210,7 @@ namespace FENLEVIA.Engines
                                                             try
                                                             {
                                                                 //generate a thumbnail
-                                                                Bitmap img = new Bitmap(ll[index]);
+                                                                Bitmap img = new Bitmap(rootEntries[index]);
 
                                                                 oBinFile.Width = img.Width ;
                                                                 oBinFile.Height = img.Height;
@@ -350,17 +350,17 @@ namespace FENLEVIA.Engines
 
                                 try { DirectoryName("Getting sub-folders of " + d); } catch { }
                                
-                                // Fills result with every folder below the root, depth first.
+                                // Fills _subFolders with every folder below the root, depth first.
                                 GetDirectories(d);
 
-                                   try {   FolderCount(result.Count ); } catch{}
+                                   try {   FolderCount(_subFolders.Count ); } catch{}
 
-                                for (int ij = 0; ij < result.Count; ij++)
+                                for (int ij = 0; ij < _subFolders.Count; ij++)
                                 {
 
                                     // The thumbnail folder is never indexed, so generated
                                     // thumbnails are not stored as pictures.
-                                    if (result[ij].ToString().ToLower() == Global.Global.ThumbNailPath.ToLower())
+                                    if (_subFolders[ij].ToString().ToLower() == Global.Global.ThumbNailPath.ToLower())
                                     {
                                         continue;
                                     }
@@ -370,7 +370,7 @@ namespace FENLEVIA.Engines
                                         // CurrentFolderCount and DirectoryName are inside one try.
                                         // If the first throws, the second is not raised.
                                         CurrentFolderCount(ij + 1);
-                                        DirectoryName(result[ij].ToString());
+                                        DirectoryName(_subFolders[ij].ToString());
                                     }
                                     catch {   }
 
@@ -379,14 +379,14 @@ namespace FENLEVIA.Engines
                                        
                                             for (int jj = 0; jj < _types.Length; jj++)
                                             {
-                                                string[] ml = Directory.GetFileSystemEntries(result[ij].ToString(), _types[jj]);
-                                                for (int j = 0; j < ml.Length; j++)
+                                                string[] folderEntries = Directory.GetFileSystemEntries(_subFolders[ij].ToString(), _types[jj]);
+                                                for (int j = 0; j < folderEntries.Length; j++)
                                                 {
 
                                                     BinFile oBinFile = new BinFile();
                                                     oBinFile.DateLastChecked = _dateTime;
                                                     oBinFile.DoesExist = true;
-                                                    oBinFile.PhysicalName = ml[j];
+                                                    oBinFile.PhysicalName = folderEntries[j];
                                                     // Stored as LevelId 1, the same as root files.
                                                     oBinFile.LevelId = 1;      // crawled level 2
                                                     oBinFile.LastSessionId = -1; //session neutral
@@ -394,7 +394,7 @@ namespace FENLEVIA.Engines
 
                                                     try
                                                     {
-                                                        if (File.Exists(ml[j]))
+                                                        if (File.Exists(folderEntries[j]))
                                                         {
                                                             _count += 1;
 
@@ -416,7 +416,7 @@ namespace FENLEVIA.Engines
 
                                                                         //generate a thumbnail
 
-                                                                        Bitmap img = new Bitmap(ml[j]);
+                                                                        Bitmap img = new Bitmap(folderEntries[j]);
 
                                                                         Color c;
                                                                         c = img.GetPixel(0, 0);
@@ -549,7 +549,7 @@ namespace FENLEVIA.Engines
                         {
                             // Only the sub-folder list is reset per root. The file counters keep
                             // growing across all roots.
-                            result.Clear();
+                            _subFolders.Clear();
                             try { DirectoryName(p); } catch { }
 
 
@@ -559,21 +559,21 @@ namespace FENLEVIA.Engines
                             {
                                 // The same level 1 scan as for drive roots, applied to one chosen
                                 // folder.
-                                string[] ll = Directory.GetFileSystemEntries(p, _types[ii]);
+                                string[] rootEntries = Directory.GetFileSystemEntries(p, _types[ii]);
 
-                                for (int index = 0; index < ll.Length; index++)
+                                for (int index = 0; index < rootEntries.Length; index++)
                                 {
                                     BinFile oBinFile = new BinFile();
                                     oBinFile.DateLastChecked = _dateTime;
                                     oBinFile.DoesExist = true;
-                                    oBinFile.PhysicalName = ll[index];
+                                    oBinFile.PhysicalName = rootEntries[index];
                                     oBinFile.LevelId = 1;      // crawled level 1 search
                                     oBinFile.LastSessionId = -1; //session neutral
 
 
                                     try
                                     {
-                                        if (File.Exists(ll[index]))
+                                        if (File.Exists(rootEntries[index]))
                                         {
                                             _count += 1;
 
@@ -591,7 +591,7 @@ namespace FENLEVIA.Engines
                                                     try
                                                     {
                                                         //generate a thumbnail
-                                                        Bitmap img = new Bitmap(ll[index]);
+                                                        Bitmap img = new Bitmap(rootEntries[index]);
 
                                                         Color c;
                                                         c = img.GetPixel(0, 0);
@@ -711,13 +711,13 @@ namespace FENLEVIA.Engines
                         // is inside another, its folders are scanned twice.
                         GetDirectories(p);
 
-                        try { FolderCount(result.Count); }
+                        try { FolderCount(_subFolders.Count); }
                         catch { }
 
-                        for (int ij = 0; ij < result.Count; ij++)
+                        for (int ij = 0; ij < _subFolders.Count; ij++)
                         {
                             // Skips the thumbnail folder when it lies under a search path.
-                            if (result[ij].ToString().ToLower() == Global.Global.ThumbNailPath.ToLower())
+                            if (_subFolders[ij].ToString().ToLower() == Global.Global.ThumbNailPath.ToLower())
                             {
                                 continue;
                             }
@@ -725,7 +725,7 @@ namespace FENLEVIA.Engines
                             try
                             {
                                 CurrentFolderCount(ij + 1);
-                                DirectoryName(result[ij].ToString());
+                                DirectoryName(_subFolders[ij].ToString());
                             }
                             catch { }
 
@@ -734,21 +734,21 @@ namespace FENLEVIA.Engines
 
                                 for (int jj = 0; jj < _types.Length; jj++)
                                 {
-                                    string[] ml = Directory.GetFileSystemEntries(result[ij].ToString(), _types[jj]);
-                                    for (int j = 0; j < ml.Length; j++)
+                                    string[] folderEntries = Directory.GetFileSystemEntries(_subFolders[ij].ToString(), _types[jj]);
+                                    for (int j = 0; j < folderEntries.Length; j++)
                                     {
 
                                         BinFile oBinFile = new BinFile();
                                         oBinFile.DateLastChecked = _dateTime;
                                         oBinFile.DoesExist = true;
-                                        oBinFile.PhysicalName = ml[j];
+                                        oBinFile.PhysicalName = folderEntries[j];
                                         oBinFile.LevelId = 1;      // crawled level 2
                                         oBinFile.LastSessionId = -1; //session neutral
 
 
                                         try
                                         {
-                                            if (File.Exists(ml[j]))
+                                            if (File.Exists(folderEntries[j]))
                                             {
                                                 _count += 1;
 
@@ -769,7 +769,7 @@ namespace FENLEVIA.Engines
 
                                                             //generate a thumbnail
 
-                                                            Bitmap img = new Bitmap(ml[j]);
+                                                            Bitmap img = new Bitmap(folderEntries[j]);
 
                                                             Color c;
                                                             c = img.GetPixel(0, 0);
@@ -920,7 +920,7 @@ namespace FENLEVIA.Engines
 
 
         /// <summary>
-        /// Adds every folder below the path to result, depth first. Folders it cannot read are
+        /// Adds every folder below the path to _subFolders, depth first. Folders it cannot read are
         /// skipped with their whole subtree.
         /// </summary>
         private void GetDirectories(string path)
@@ -933,7 +933,7 @@ namespace FENLEVIA.Engines
             {
                 foreach (String d in Directory.GetDirectories(path))
                 {
-                    result.Add(d);
+                    _subFolders.Add(d);
 
                     // Wrapped like the other progress events, so a missing subscriber does not end
                     // the walk.

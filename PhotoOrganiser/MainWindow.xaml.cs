@@ -105,7 +105,7 @@ namespace PhotoOrganiser
                 _pb.Visibility = Visibility.Hidden;
 
                 // The worker's handlers are attached once here. Each RunWorkerAsync reuses them.
-                InitializeBackgoundWorker();
+                InitializeBackgroundWorker();
             }
             catch (Exception ex)
             {
@@ -303,17 +303,17 @@ namespace PhotoOrganiser
                 this._deduplicator.ClearDownDeleteList();
 
                 //add some charm by confirming how many images we are about to delete (only if any)
-                int i = _deduplicator.DeleteCount;
-                if(i > 0)
+                int deleteCount = _deduplicator.DeleteCount;
+                if(deleteCount > 0)
                 {
                     MPMessageBox me = new MPMessageBox();
                     me.Caption = "Confirmation Required";
 
                     // The singular wording is used only when exactly one image is selected.
-                    if (i > 1)
-                        me.Message = "You are about to permanently remove " + i.ToString() + " images from your PC. Are you sure? Click 'OK' to continue.";
+                    if (deleteCount > 1)
+                        me.Message = "You are about to permanently remove " + deleteCount.ToString() + " images from your PC. Are you sure? Click 'OK' to continue.";
                     else
-                        me.Message = "You are about to permanently remove " + i.ToString() + " image from your PC. Are you sure? Click 'OK' to continue.";
+                        me.Message = "You are about to permanently remove " + deleteCount.ToString() + " image from your PC. Are you sure? Click 'OK' to continue.";
 
                     me.ShowDialog();
                     MessageBoxResult mr = me.MessageResult;
@@ -354,7 +354,7 @@ namespace PhotoOrganiser
                 // to a count that starts again at 0. With 4 images selected, the bar fills after 4
                 // reports.
                 _pbCurrent = 0;
-                _pb.UpperBound = i;
+                _pb.UpperBound = deleteCount;
                 _cd.Start();
                 _pb.Visibility = Visibility.Visible;
 
@@ -833,7 +833,7 @@ namespace PhotoOrganiser
         }
 
         //INFO - culls method (prepares the BackGroundWorker to delete file in a non-blocking thread)
-        private void InitializeBackgoundWorker()
+        private void InitializeBackgroundWorker()
         {
             //set events
             _deleteWorker.DoWork += new DoWorkEventHandler(_deleteWorker_DoWork);
